@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using DeskTopPrg.DAL;
 
-// Runs each job of XMLCategory on the data file beside this program; ends with "N passed, N failed".
+// Runs each method of XMLCategory on the data file beside this program; ends with "N passed, N failed".
 static class Tests
 {
     static void Check(bool ok, string what)
